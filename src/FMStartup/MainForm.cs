@@ -80,17 +80,15 @@ namespace FMStartup
         /// 删除Tomcat工作区临时文件
         /// </summary>
         private void delTomcatWork() {
-            try {
-                // Directory.Delete throws when a folder is missing, and the single catch then
-                // skips every later step. For example, with no work folder, the log folders are
-                // neither cleared nor recreated.
-                Directory.Delete(currentPath + "\\system\\server\\work", true);
-                Directory.CreateDirectory(currentPath + "\\system\\server\\work");
-                Directory.Delete(currentPath + "\\system\\server\\logs", true);
-                Directory.CreateDirectory(currentPath + "\\system\\server\\logs");
-                Directory.Delete(currentPath + "\\dorvevik\\log", true);
-                Directory.CreateDirectory(currentPath + "\\dorvevik\\log");
-            } catch{}
+            // Each folder is cleared and recreated on its own, so a missing one does not skip the
+            // others.
+            foreach (String folder in new String[] { "\\system\\server\\work", "\\system\\server\\logs", "\\dorvevik\\log" }) {
+                try {
+                    if (Directory.Exists(currentPath + folder))
+                        Directory.Delete(currentPath + folder, true);
+                    Directory.CreateDirectory(currentPath + folder);
+                } catch{}
+            }
         }
 
         /// <summary>
@@ -252,11 +250,10 @@ namespace FMStartup
                 tomcatProc = new Process();
                 String tomcatPath = currentPath + "\\system\\server";
                 String jrePath = currentPath + "\\system\\server\\jre";
-                // EnvironmentVariables starts with a copy of the launcher's environment, and Add
-                // throws if the key is already there. If CATALINA_HOME or JRE_HOME is already set,
-                // the start fails through the catch below.
-                tomcatProc.StartInfo.EnvironmentVariables.Add("CATALINA_HOME", tomcatPath);
-                tomcatProc.StartInfo.EnvironmentVariables.Add("JRE_HOME", jrePath);
+                // EnvironmentVariables starts with a copy of the launcher's environment; the
+                // bundle's own values replace any CATALINA_HOME or JRE_HOME already there.
+                tomcatProc.StartInfo.EnvironmentVariables["CATALINA_HOME"] = tomcatPath;
+                tomcatProc.StartInfo.EnvironmentVariables["JRE_HOME"] = jrePath;
                 // "run" keeps Tomcat in this console process, so tomcatProc's exit tracks the
                 // server itself.
                 tomcatProc.StartInfo.Arguments = "run";

@@ -26,11 +26,27 @@ namespace HrmexStartup.Tests
             Assert.AreEqual(installPath + "\\system\\mysql\\bin\\mysql -u%1 -p%2 %3 < %4",
                 File.ReadAllText(Path.Combine(db, "recovery.bat")).TrimEnd());
             StringAssert.Contains("【初始化】成功！", log(form));
+            assertFoldersEmpty();
+            form.Dispose();
+        }
+
+        [Test]
+        public void launchRecreatesFoldersWhenWorkIsMissing() {
+            if (Directory.Exists(Path.Combine(installPath, "system/server/work")))
+                Directory.Delete(Path.Combine(installPath, "system/server/work"), true);
+            putFile("system/server/logs/catalina.log");
+            putFile("dorvevik/log/app.log");
+
+            launch().Dispose();
+
+            assertFoldersEmpty();
+        }
+
+        private void assertFoldersEmpty() {
             foreach (String folder in new String[] { "system/server/work", "system/server/logs", "dorvevik/log" }) {
                 Assert.IsTrue(Directory.Exists(Path.Combine(installPath, folder)), folder);
                 Assert.IsEmpty(Directory.GetFileSystemEntries(Path.Combine(installPath, folder)), folder);
             }
-            form.Dispose();
         }
 
         [Test]

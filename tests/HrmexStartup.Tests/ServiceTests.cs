@@ -28,8 +28,16 @@ namespace HrmexStartup.Tests
             Control startBnt = form.Controls["startBnt"];
             Control stopBnt = form.Controls["stopBnt"];
 
-            form.startBnt_Click(null, EventArgs.Empty);
-            Assert.IsTrue(waitFor(() => stopBnt.Enabled || log(form).Contains("启动失败"), 90), log(form));
+            //本机已装 Tomcat 或 Java 时，环境中已有这两个变量
+            Environment.SetEnvironmentVariable("CATALINA_HOME", "/usr/share/tomcat10");
+            Environment.SetEnvironmentVariable("JRE_HOME", "/usr/lib/jvm/default-java");
+            try {
+                form.startBnt_Click(null, EventArgs.Empty);
+                Assert.IsTrue(waitFor(() => stopBnt.Enabled || log(form).Contains("启动失败"), 90), log(form));
+            } finally {
+                Environment.SetEnvironmentVariable("CATALINA_HOME", null);
+                Environment.SetEnvironmentVariable("JRE_HOME", null);
+            }
             StringAssert.Contains("【数据库】启动成功！", log(form));
             StringAssert.Contains("【服务器】启动成功！", log(form));
             Assert.IsTrue(stopBnt.Enabled);
