@@ -15,9 +15,13 @@ namespace HrmexStartup.Tests
 
         protected String installPath;
 
+        protected static String testFolder() {
+            return Path.GetDirectoryName(typeof(InstallFolderTest).Assembly.Location);
+        }
+
         [SetUp]
         public void copyStubs() {
-            String stubs = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(InstallFolderTest).Assembly.Location), "../../../../stubs"));
+            String stubs = Path.GetFullPath(Path.Combine(testFolder(), "../../../../stubs"));
             installPath = Path.Combine(Path.GetTempPath(), "hrmex-" + Guid.NewGuid().ToString("N"));
             run("cp", "-a \"" + stubs + "\" \"" + installPath + "\"");
             Environment.CurrentDirectory = installPath;
@@ -44,6 +48,11 @@ namespace HrmexStartup.Tests
             String path = Path.Combine(installPath, relativePath);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, "x");
+        }
+
+        protected void deleteFolder(String relativePath) {
+            if (Directory.Exists(Path.Combine(installPath, relativePath)))
+                Directory.Delete(Path.Combine(installPath, relativePath), true);
         }
 
         protected static MainForm launch() {

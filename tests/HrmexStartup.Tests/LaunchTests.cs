@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using FMStartup;
 using NUnit.Framework;
@@ -32,14 +33,55 @@ namespace HrmexStartup.Tests
 
         [Test]
         public void launchRecreatesFoldersWhenWorkIsMissing() {
-            if (Directory.Exists(Path.Combine(installPath, "system/server/work")))
-                Directory.Delete(Path.Combine(installPath, "system/server/work"), true);
+            deleteFolder("system/server/work");
             putFile("system/server/logs/catalina.log");
             putFile("dorvevik/log/app.log");
 
             launch().Dispose();
 
             assertFoldersEmpty();
+        }
+
+        [Test]
+        public void secondCopyIsRefusedAndTouchesNothing() {
+            String backup = Path.Combine(installPath, "dorvevik/app/WEB-INF/ext/db/backup.bat");
+            String work = Path.Combine(installPath, "system/server/work");
+            deleteFolder("system/server/work");
+            Process first = startCopy();
+            Process second = null;
+            try {
+                Assert.IsTrue(waitFor(() => File.Exists(backup) && Directory.Exists(work), 30), "first copy did not launch");
+                putFile("system/server/work/keep");
+                File.WriteAllText(backup, "kept");
+
+                second = startCopy();
+                Assert.IsTrue(waitFor(() => windowNames().Contains("\"错误提示\""), 30), "no error box");
+                Assert.IsFalse(second.HasExited);
+                Assert.AreEqual("kept", File.ReadAllText(backup));
+                Assert.IsTrue(File.Exists(Path.Combine(work, "keep")));
+            } finally {
+                first.Kill();
+                if (second != null)
+                    second.Kill();
+            }
+        }
+
+        /// <summary>
+        /// 像用户一样启动构建出的程序（经由名为 HrmexStartup 的 Mono 运行时）
+        /// </summary>
+        private Process startCopy() {
+            String bin = Path.GetFullPath(Path.Combine(testFolder(), "../../../../src/HrmexStartup/bin/Debug"));
+            ProcessStartInfo info = new ProcessStartInfo(Path.Combine(bin, "HrmexStartup"), "\"" + Path.Combine(bin, "HrmexStartup.exe") + "\"");
+            info.UseShellExecute = false;
+            info.WorkingDirectory = installPath;
+            return Process.Start(info);
+        }
+
+        private static String windowNames() {
+            Process proc = Process.Start(new ProcessStartInfo("xwininfo", "-root -tree") { UseShellExecute = false, RedirectStandardOutput = true });
+            String names = proc.StandardOutput.ReadToEnd();
+            proc.WaitForExit();
+            return names;
         }
 
         private void assertFoldersEmpty() {
