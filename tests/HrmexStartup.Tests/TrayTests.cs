@@ -21,6 +21,8 @@ namespace HrmexStartup.Tests
             form.WindowState = FormWindowState.Minimized;
             Assert.IsTrue(waitFor(() => !form.Visible, 10), "the window was not hidden");
             Assert.IsTrue(notifyIcon.Visible);
+            //Mono 释放隐藏的窗口时不释放托盘图标；留给终结器，测试进程退出时会卡住
+            notifyIcon.Dispose();
             form.Dispose();
         }
     }
