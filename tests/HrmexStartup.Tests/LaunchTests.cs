@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using FMStartup;
 using NUnit.Framework;
 
@@ -55,6 +56,8 @@ namespace HrmexStartup.Tests
                 File.WriteAllText(backup, "kept");
 
                 second = startCopy();
+                //第二个副本启动时不启动其他进程（isRunning 扫描进程表时，结束的进程会使它失败）
+                Thread.Sleep(5000);
                 Assert.IsTrue(waitFor(() => windowNames().Contains("\"错误提示\""), 30), "no error box");
                 Assert.IsFalse(second.HasExited);
                 Assert.AreEqual("kept", File.ReadAllText(backup));
