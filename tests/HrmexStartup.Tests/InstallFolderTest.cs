@@ -44,6 +44,16 @@ namespace HrmexStartup.Tests
             return proc.ExitCode;
         }
 
+        /// <summary>
+        /// 运行 xwininfo，返回它的输出（窗口名称、映射状态）
+        /// </summary>
+        protected static String xwininfo(String arguments) {
+            Process proc = Process.Start(new ProcessStartInfo("xwininfo", arguments) { UseShellExecute = false, RedirectStandardOutput = true });
+            String info = proc.StandardOutput.ReadToEnd();
+            proc.WaitForExit();
+            return info;
+        }
+
         protected void putFile(String relativePath) {
             String path = Path.Combine(installPath, relativePath);
             Directory.CreateDirectory(Path.GetDirectoryName(path));

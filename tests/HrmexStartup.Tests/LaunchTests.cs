@@ -58,7 +58,7 @@ namespace HrmexStartup.Tests
                 second = startCopy();
                 //第二个副本启动时不启动其他进程（isRunning 扫描进程表时，结束的进程会使它失败）
                 Thread.Sleep(5000);
-                Assert.IsTrue(waitFor(() => windowNames().Contains("\"错误提示\""), 30), "no error box");
+                Assert.IsTrue(waitFor(() => xwininfo("-root -tree").Contains("\"错误提示\""), 30), "no error box");
                 Assert.IsFalse(second.HasExited);
                 Assert.AreEqual("kept", File.ReadAllText(backup));
                 Assert.IsTrue(File.Exists(Path.Combine(work, "keep")));
@@ -78,13 +78,6 @@ namespace HrmexStartup.Tests
             info.UseShellExecute = false;
             info.WorkingDirectory = installPath;
             return Process.Start(info);
-        }
-
-        private static String windowNames() {
-            Process proc = Process.Start(new ProcessStartInfo("xwininfo", "-root -tree") { UseShellExecute = false, RedirectStandardOutput = true });
-            String names = proc.StandardOutput.ReadToEnd();
-            proc.WaitForExit();
-            return names;
         }
 
         private void assertFoldersEmpty() {

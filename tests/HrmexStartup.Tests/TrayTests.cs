@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Reflection;
 using System.Windows.Forms;
 using FMStartup;
@@ -20,23 +19,16 @@ namespace HrmexStartup.Tests
             Assert.IsFalse(notifyIcon.Visible);
 
             form.WindowState = FormWindowState.Minimized;
-            Assert.IsTrue(waitFor(() => !mapState(form).Contains("IsViewable") && notifyIcon.Visible, 10), "the window was not hidden to the tray");
+            Assert.IsTrue(waitFor(() => !xwininfo("-id " + form.Handle).Contains("IsViewable") && notifyIcon.Visible, 10), "the window was not hidden to the tray");
 
             //单击托盘图标，经由设计器连接的 MouseClick 事件
             typeof(NotifyIcon).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(notifyIcon, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
             //Mono 恢复窗口后 form.Visible 仍为 false，所以读取 X 窗口的映射状态
-            Assert.IsTrue(waitFor(() => mapState(form).Contains("IsViewable") && !notifyIcon.Visible, 10), "the window did not come back");
+            Assert.IsTrue(waitFor(() => xwininfo("-id " + form.Handle).Contains("IsViewable") && !notifyIcon.Visible, 10), "the window did not come back");
             //Mono 释放隐藏的窗口时不释放托盘图标；留给终结器，测试进程退出时会卡住
             notifyIcon.Dispose();
             form.Dispose();
-        }
-
-        private static String mapState(Form form) {
-            Process proc = Process.Start(new ProcessStartInfo("xwininfo", "-id " + form.Handle) { UseShellExecute = false, RedirectStandardOutput = true });
-            String info = proc.StandardOutput.ReadToEnd();
-            proc.WaitForExit();
-            return info;
         }
     }
 }
