@@ -116,6 +116,23 @@ namespace FMStartup
         }
 
         /// <summary>
+        /// 在窗口线程上追加日志（启动/停止线程和进程退出事件都不在窗口线程上）
+        /// </summary>
+        /// <param name="text">日志</param>
+        private void appendMessage(String text) {
+            Invoke(new Action<String>(messageBox.AppendText), text);
+        }
+
+        /// <summary>
+        /// 在窗口线程上设置按钮是否可用
+        /// </summary>
+        /// <param name="button">按钮</param>
+        /// <param name="enabled">是否可用</param>
+        private void setEnabled(Button button, Boolean enabled) {
+            Invoke(new MethodInvoker(() => button.Enabled = enabled));
+        }
+
+        /// <summary>
         /// These stay null until the first start, and each start replaces them.
         /// </summary>
         private Process mysqlProc;//mysql进程
@@ -142,7 +159,7 @@ namespace FMStartup
                 // Exited is raised only when EnableRaisingEvents is true.
                 mysqlProc.EnableRaisingEvents = true;
                 mysqlProc.Exited += mySqlProcessExit;
-                messageBox.AppendText("【数据库】启动．．．");
+                appendMessage("【数据库】启动．．．");
                 mysqlProc.Start();//启动mysql进程，未启动不能获取id
 
                 // The start counts as successful if mysqld has not exited after 5 one-second
@@ -154,22 +171,22 @@ namespace FMStartup
                 while (i < num) {
                     i++;
                     Thread.Sleep(1000);
-                    messageBox.AppendText("．");//不间断回车符刷新            
+                    appendMessage("．");//不间断回车符刷新            
                     if (mysqlProc.HasExited)
                         break;//如果是数据库未启动错误，直接退出返回；否则继续等
                 }
-                messageBox.AppendText("\r\n");//不间断回车符刷新
+                appendMessage("\r\n");//不间断回车符刷新
                 if (mysqlProc.HasExited) {
                     //中断
-                    messageBox.AppendText("【数据库】启动失败。\r\n");
+                    appendMessage("【数据库】启动失败。\r\n");
                     return false;
                 } else {
                     //成功
-                    messageBox.AppendText("【数据库】启动成功！\r\n");
+                    appendMessage("【数据库】启动成功！\r\n");
                     return true;
                 }
             } catch (Exception ee) {
-                messageBox.AppendText("【数据库】启动失败：" + ee.Message + "\r\n");
+                appendMessage("【数据库】启动失败：" + ee.Message + "\r\n");
                 return false;
             }
         }
@@ -180,7 +197,7 @@ namespace FMStartup
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void mySqlProcessExit(Object sender, EventArgs e) {
-            messageBox.AppendText("【数据库】已停止（" + mysqlProc.ExitCode + "）。\r\n");
+            appendMessage("【数据库】已停止（" + mysqlProc.ExitCode + "）。\r\n");
         }
 
         /// <summary>
@@ -202,7 +219,7 @@ namespace FMStartup
                 proc.StartInfo.Arguments = arguments;
 
                 //启动
-                messageBox.AppendText("【数据库】停止．．．\r\n");
+                appendMessage("【数据库】停止．．．\r\n");
                 proc.Start();
 
                 //停止
@@ -210,7 +227,7 @@ namespace FMStartup
                 proc.WaitForExit();
                 proc.Close();
             } catch (Exception ee) {
-                messageBox.AppendText("【数据库】停止失败：" + ee.Message + "\r\n");
+                appendMessage("【数据库】停止失败：" + ee.Message + "\r\n");
             }
         }
 
@@ -220,14 +237,14 @@ namespace FMStartup
         /// <param name="sender"></param>
         /// <param name="e"></param>
         void tomcatProcessExit(Object sender, EventArgs e) {
-            messageBox.AppendText("【服务器】已停止（" + tomcatProc.ExitCode + "）。\r\n");
+            appendMessage("【服务器】已停止（" + tomcatProc.ExitCode + "）。\r\n");
         }
 
         /// <summary>
         /// 停止Tomcat服务器
         /// </summary>
         private void stopTomcat() {
-            messageBox.AppendText("【服务器】停止．．．\r\n");
+            appendMessage("【服务器】停止．．．\r\n");
             try {
                 // CloseMainWindow asks the console to close first. If the process is still alive
                 // afterwards, it is killed. Both errors are swallowed, including the case where
@@ -266,7 +283,7 @@ namespace FMStartup
                 tomcatProc.StartInfo.CreateNoWindow = false;
                 tomcatProc.EnableRaisingEvents = true;
                 tomcatProc.Exited += tomcatProcessExit;
-                messageBox.AppendText("【服务器】启动．．．");
+                appendMessage("【服务器】启动．．．");
                 tomcatProc.Start();
 
                 //隐藏tomcat窗口
@@ -287,21 +304,21 @@ namespace FMStartup
                 while (i < num) {
                     i++;
                     Thread.Sleep(1000);
-                    messageBox.AppendText("．");//不间断回车符刷新
+                    appendMessage("．");//不间断回车符刷新
                     if (tomcatProc.HasExited)
                         break;
                 }
-                messageBox.AppendText("\r\n");//不间断回车符刷新
+                appendMessage("\r\n");//不间断回车符刷新
 
                 if (tomcatProc.HasExited) {
-                    messageBox.AppendText("【服务器】启动失败。\r\n");
+                    appendMessage("【服务器】启动失败。\r\n");
                     return false;
                 } else {
-                    messageBox.AppendText("【服务器】启动成功！\r\n");
+                    appendMessage("【服务器】启动成功！\r\n");
                     return true;
                 }
             } catch (Exception ee) {
-                messageBox.AppendText("【服务器】启动失败：" + ee.Message + "\r\n");
+                appendMessage("【服务器】启动失败：" + ee.Message + "\r\n");
                 return false;
             }
         }
@@ -322,20 +339,20 @@ namespace FMStartup
         /// 启动数据库/服务按钮处理
         /// </summary>
         private void startService() {
-            startBnt.Enabled = false;//启动按钮不可用
+            setEnabled(startBnt, false);//启动按钮不可用
             // MySQL must be running before Tomcat starts. A failed step re-enables Start and skips
             // the rest.
             if (!startMysql()) {
-                startBnt.Enabled = true;//启动按钮可用，终止
+                setEnabled(startBnt, true);//启动按钮可用，终止
                 return;
             }
 
             if (!startTomcat()) {
-                startBnt.Enabled = true;//启动按钮可用，终止
+                setEnabled(startBnt, true);//启动按钮可用，终止
                 return;
             }
 
-            stopBnt.Enabled = true;//关闭按钮可用
+            setEnabled(stopBnt, true);//关闭按钮可用
         }
 
         /// <summary>
@@ -352,11 +369,11 @@ namespace FMStartup
         /// 停止服务按钮事件处理
         /// </summary>
         private void stopService() {
-            stopBnt.Enabled = false;//关闭按钮不可用
+            setEnabled(stopBnt, false);//关闭按钮不可用
             // Tomcat is stopped before the database it uses.
             stopTomcat();
             stopMysql();
-            startBnt.Enabled = true;//启动按钮可用
+            setEnabled(startBnt, true);//启动按钮可用
         }
 
         /// <summary>

@@ -63,6 +63,13 @@ namespace HrmexStartup.Tests
         [Test]
         public void startThenStopRunsMysqlAndTomcat() {
             MainForm form = launch();
+            //日志和按钮只在窗口线程上改动（启动/停止线程、进程退出事件都不在窗口线程上）
+            int windowThread = System.Threading.Thread.CurrentThread.ManagedThreadId;
+            Boolean offThread = false;
+            EventHandler changed = (sender, e) => offThread |= System.Threading.Thread.CurrentThread.ManagedThreadId != windowThread;
+            form.Controls["messageBox"].TextChanged += changed;
+            form.Controls["startBnt"].EnabledChanged += changed;
+            form.Controls["stopBnt"].EnabledChanged += changed;
             //本机已装 Tomcat 或 Java 时，环境中已有这两个变量
             Environment.SetEnvironmentVariable("CATALINA_HOME", "/usr/share/tomcat10");
             Environment.SetEnvironmentVariable("JRE_HOME", "/usr/lib/jvm/default-java");
@@ -76,6 +83,7 @@ namespace HrmexStartup.Tests
 
             stopServices(form);
             Assert.AreEqual(1, run("pgrep", "-f \"" + installPath + "\""), "a process of the test is left");
+            Assert.IsFalse(offThread, "a control was changed off the window's thread");
             form.Dispose();
         }
 
