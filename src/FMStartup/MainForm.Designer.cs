@@ -11,7 +11,7 @@ namespace FMStartup
         private System.Windows.Forms.NotifyIcon notifyIcon;
         private System.Windows.Forms.WebBrowser wbLink;
         private System.Windows.Forms.RichTextBox messageBox;
-        private System.Windows.Forms.Label newVerLink;
+        private System.Windows.Forms.Label adviceLink;
         private System.Windows.Forms.Label label1;
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace FMStartup
             this.notifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
             this.wbLink = new System.Windows.Forms.WebBrowser();
             this.messageBox = new System.Windows.Forms.RichTextBox();
-            this.newVerLink = new System.Windows.Forms.Label();
+            this.adviceLink = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
@@ -95,18 +95,18 @@ namespace FMStartup
             this.messageBox.TabIndex = 6;
             this.messageBox.Text = "";
             // 
-            // newVerLink
+            // adviceLink
             // 
-            this.newVerLink.AutoSize = true;
-            this.newVerLink.BackColor = System.Drawing.Color.Transparent;
-            this.newVerLink.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
-            this.newVerLink.ForeColor = System.Drawing.Color.White;
-            this.newVerLink.Location = new System.Drawing.Point(442, 37);
-            this.newVerLink.Name = "newVerLink";
-            this.newVerLink.Size = new System.Drawing.Size(72, 16);
-            this.newVerLink.TabIndex = 8;
-            this.newVerLink.Text = "咨询建议";
-            this.newVerLink.Click += new System.EventHandler(this.label1_Click);
+            this.adviceLink.AutoSize = true;
+            this.adviceLink.BackColor = System.Drawing.Color.Transparent;
+            this.adviceLink.Font = new System.Drawing.Font("宋体", 12F, System.Drawing.FontStyle.Underline, System.Drawing.GraphicsUnit.Point, ((byte)(134)));
+            this.adviceLink.ForeColor = System.Drawing.Color.White;
+            this.adviceLink.Location = new System.Drawing.Point(442, 37);
+            this.adviceLink.Name = "adviceLink";
+            this.adviceLink.Size = new System.Drawing.Size(72, 16);
+            this.adviceLink.TabIndex = 8;
+            this.adviceLink.Text = "咨询建议";
+            this.adviceLink.Click += new System.EventHandler(this.adviceLink_Click);
             // 
             // label1
             // 
@@ -128,7 +128,7 @@ namespace FMStartup
             this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
             this.ClientSize = new System.Drawing.Size(539, 349);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.newVerLink);
+            this.Controls.Add(this.adviceLink);
             this.Controls.Add(this.messageBox);
             this.Controls.Add(this.wbLink);
             this.Controls.Add(this.stopBnt);

@@ -446,7 +446,7 @@ namespace FMStartup
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void label1_Click(object sender, EventArgs e) {
+        private void adviceLink_Click(object sender, EventArgs e) {
             try {
                 System.Diagnostics.Process.Start("http://www.hr-vendor.example/hrmex.jsp");
             } catch (Exception) {
