@@ -68,7 +68,7 @@ namespace FMStartup
                 // The current process is excluded by Id. Any other process with the same name
                 // counts as a running copy.
                 if (pro.Id != Process.GetCurrentProcess().Id){
-                    if (pro.ProcessName.ToString().Equals(Process.GetCurrentProcess().ProcessName.ToString())) {
+                    if (pro.ProcessName.Equals(Process.GetCurrentProcess().ProcessName)) {
                         return true;
                     }
                 }
@@ -448,7 +448,7 @@ namespace FMStartup
         /// <param name="e"></param>
         private void adviceLink_Click(object sender, EventArgs e) {
             try {
-                System.Diagnostics.Process.Start("http://www.hr-vendor.example/hrmex.jsp");
+                Process.Start("http://www.hr-vendor.example/hrmex.jsp");
             } catch (Exception) {
             }
         }
